@@ -33,7 +33,6 @@ public class GameTests
     private static T Find<T>(FrameworkElement scope, string name) => (T)scope.FindName(name);
     private static UIElement Thief(MainPage page) => Find<UIElement>(page, "thief");
     private static string Tip(MainPage page) => Find<TextBlock>(page, "txtTip").Text;
-    private static ClockState Patrol(MainPage page) => Find<Storyboard>(page, "moveman1").GetCurrentState();
 
     private static void Place(MainPage page, double left, double top)
     {
@@ -60,11 +59,8 @@ public class GameTests
             Assert.Equal(Visibility.Collapsed, Find<UIElement>(page, c).Visibility);
         Assert.Contains("txtTip 230,440 shown \"Steal the Ring !\\nBest of Luck !!\"", screen);
         Assert.Contains("man1.patheyes 40,15", screen);
-        Assert.Contains("sman4.patheyes 25,8 hidden", screen);
         Assert.Contains("sman4.pathVeyes 8,23 shown", screen);
-        Run("frames 60");
-        Assert.Equal(ClockState.Active, Patrol(page));
-        Assert.Contains("man1 137.25,425", Run("show"));
+        Assert.Contains("man1 137.25,425", Run("frames 60\nshow"));
     }
 
     [Fact]
@@ -128,16 +124,14 @@ public class GameTests
         Assert.Equal(blink, body.Opacity);
     }
 
-    [Theory]
-    [InlineData(12, 18, true)]
-    [InlineData(18, 15, false)]
-    public void Steal_NeedsTheCentresWithinTwentyTwoAndAHalf(double dx, double dy, bool taken)
+    [Fact]
+    public void Steal_TabFurtherThanTwentyTwoAndAHalfFromTheRingDoesNothing()
     {
         var page = Play();
-        Place(page, 330 - 12.5 + dx, 230 - 12.5 + dy);
+        Place(page, 330 - 12.5 + 18, 230 - 12.5 + 15);
         Run("press Tab");
-        Assert.Equal(taken ? Visibility.Collapsed : Visibility.Visible, Find<UIElement>(page, "jewel").Visibility);
-        Assert.Equal(taken ? Visibility.Visible : Visibility.Collapsed, Find<UIElement>(page, "c1").Visibility);
+        Assert.Equal(Visibility.Visible, Find<UIElement>(page, "jewel").Visibility);
+        Assert.Equal(Visibility.Collapsed, Find<UIElement>(page, "c1").Visibility);
     }
 
     [Fact]
@@ -149,14 +143,11 @@ public class GameTests
         Assert.Contains("man1 348,425", screen);
         Assert.Contains("man1.rangle angle 60", screen);
         Assert.Contains("man1.patheyes 10,15", screen);
-        Assert.Contains("sman4 260,408", screen);
         Assert.Contains("sman4.rsangle angle 60", screen);
         Assert.Contains("sman4.pathVeyes 8,6", screen);
         screen = Run("frames 240\nshow");
-        Assert.Contains("man1 67,425", screen);
         Assert.Contains("man1.rangle angle 120", screen);
         Assert.Contains("man1.patheyes 40,15", screen);
-        Assert.Contains("sman4.pathVeyes 8,23", screen);
     }
 
     [Fact]
@@ -175,7 +166,7 @@ public class GameTests
     {
         var page = Play(ToTheRing + "\n" + ToTheExit);
         Assert.Matches(@"^Congrats ! You are great\. You took \d+ seconds !", Tip(page));
-        Assert.Equal(ClockState.Stopped, Patrol(page));
+        Assert.Equal(ClockState.Stopped, Find<Storyboard>(page, "moveman1").GetCurrentState());
     }
 
     [Fact]

@@ -93,7 +93,6 @@ namespace System.Windows
     {
         /// <summary>The name scope that LoadComponent fills from the XAML's x:Name.</summary>
         internal readonly Dictionary<string, object> names = new Dictionary<string, object>();
-        public string Name { get => name; set => name = value; }
         public double Width { get; set; }
         public double Height { get; set; }
         public ResourceDictionary Resources { get; } = new ResourceDictionary();
