@@ -9,9 +9,8 @@ namespace System.Windows.Media.Animation
 
     public struct RepeatBehavior
     {
-        private bool forever;
-        public static RepeatBehavior Forever => new RepeatBehavior { forever = true };
-        internal bool IsForever => forever;
+        public static RepeatBehavior Forever => new RepeatBehavior { IsForever = true };
+        internal bool IsForever { get; private set; }
         internal static RepeatBehavior Parse(string s) => s == "Forever" ? Forever : throw new FormatException(s);
     }
 

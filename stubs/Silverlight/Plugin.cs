@@ -39,11 +39,8 @@ namespace StandIn
             {
                 case "":
                     return "";
-                case "press" when Enum.TryParse(arg, out Key key):
-                    Guard(() => App.RootVisual.OnKey(key, true));
-                    return "";
-                case "release" when Enum.TryParse(arg, out Key key):
-                    Guard(() => App.RootVisual.OnKey(key, false));
+                case "press" or "release" when Enum.TryParse(arg, out Key key):
+                    Guard(() => App.RootVisual.OnKey(key, words[0] == "press"));
                     return "";
                 case "click" when Named(App.RootVisual, arg) is Button button:
                     Guard(button.OnClick);
