@@ -24,7 +24,7 @@ namespace JewelThief
     public partial class MainPage : UserControl
     {
         /// <summary>
-        /// Set once the ring is taken; guards only catch the thief while this is true.
+        /// Set once the ring is taken; guards only catch the thief while this is true, until the escape.
         /// </summary>
         private bool ROB = false;
         private bool BUSTED = false;
@@ -213,7 +213,7 @@ namespace JewelThief
     
         private void CatchThief()
         {
-            if (ROB)
+            if (ROB && !OVER)
             {
                 BigSecMan(man1);
                 BigSecMan(man2);

@@ -167,6 +167,8 @@ public class GameTests
         var page = Play(ToTheRing + "\n" + ToTheExit);
         Assert.Matches(@"^Congrats ! You are great\. You took \d+ seconds !", Tip(page));
         Assert.Equal(ClockState.Stopped, Find<Storyboard>(page, "moveman1").GetCurrentState());
+        Run("release Down\npress Left\nframes 80");
+        Assert.StartsWith("Congrats !", Tip(page));
     }
 
     [Fact]
