@@ -5,8 +5,7 @@ using System.Windows.Ink;
 namespace JewelThief
 {
     /// <summary>
-    /// Bounces a guard inside a box by one pixel per step on each axis; _x is the top coordinate
-    /// and _y the left one.
+    /// Bounces a guard inside a box by one pixel per step on each axis.
     /// </summary>
     public class moveman : MainPage
     {
@@ -14,35 +13,34 @@ namespace JewelThief
         private int _bot;
         private int _left;
         private int _right;
-        private int _x;
-        private int _y;
-        private int _xinc=1;
-        private int _yinc=1;
-        private secman _sm=new secman();
-        public moveman(secman sm, int top, int bot, int left, int right,int xpos,int ypos)
+        private int _topPos;
+        private int _leftPos;
+        private int _topInc=1;
+        private int _leftInc=1;
+        private secman _sm;
+        public moveman(secman sm, int top, int bot, int left, int right,int toppos,int leftpos)
         {
             _sm = sm;
             _top = top;
             _bot = bot;
             _left = left;
             _right = right;
-            _x = xpos;
-            _y = ypos;
+            _topPos = toppos;
+            _leftPos = leftpos;
         }
 
         public void move()
         {
-            // _x is compared with top and bottom, _y with left and right; the step reverses only
-            // after a bound is crossed by one pixel.
-            if (_x < _top) _xinc = -_xinc;
-            if (_x > _bot) _xinc = -_xinc;
-            if (_y < _left) _yinc = -_yinc;
-            if (_y > _right) _yinc = -_yinc;
-            _x = _x + _xinc;
-            _y= _y + _yinc;
+            // The step reverses only after a bound is crossed by one pixel.
+            if (_topPos < _top) _topInc = -_topInc;
+            if (_topPos > _bot) _topInc = -_topInc;
+            if (_leftPos < _left) _leftInc = -_leftInc;
+            if (_leftPos > _right) _leftInc = -_leftInc;
+            _topPos = _topPos + _topInc;
+            _leftPos= _leftPos + _leftInc;
             // Setting the guard's position here requires it to be on a Canvas.
-            Canvas.SetTop(_sm, _x);
-            Canvas.SetLeft(_sm, _y);
+            Canvas.SetTop(_sm, _topPos);
+            Canvas.SetLeft(_sm, _leftPos);
         }
 
     }
