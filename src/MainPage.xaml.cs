@@ -106,12 +106,12 @@ namespace JewelThief
         private void CheckRobbery()
         {
             // 12.5 and 10 offset from top-left corners to the centres of the thief and the ring.
-            double propTop =Canvas.GetTop(this.thief) + 12.5;
-            double propLeft = Canvas.GetLeft(this.thief) + 12.5;
+            double thiefTop =Canvas.GetTop(this.thief) + 12.5;
+            double thiefLeft = Canvas.GetLeft(this.thief) + 12.5;
             double tarTop = Canvas.GetTop(this.jewel) + 10;
             double tarLeft = Canvas.GetLeft(this.jewel) + 10;
-            double topOffset = propTop - tarTop;
-            double leftOffset = propLeft - tarLeft;
+            double topOffset = thiefTop - tarTop;
+            double leftOffset = thiefLeft - tarLeft;
             double stealDist = Math.Sqrt(topOffset * topOffset + leftOffset * leftOffset);
             // Centres within 22.5 pixels count as touching, e.g. a gap of 12 and 18 gives about
             // 21.6 and succeeds.
@@ -235,9 +235,9 @@ namespace JewelThief
             double smLeft = Canvas.GetLeft(sman) + 15;
             double t = jTop - smTop;
             double l = jLeft - smLeft;
-            double smx = Math.Sqrt(t * t + l * l);
+            double catchDist = Math.Sqrt(t * t + l * l);
 
-            if (smx <= 62.5)
+            if (catchDist <= 62.5)
             {
                 StopSecs();
                 BUSTED = true;
@@ -254,9 +254,9 @@ namespace JewelThief
             double smLeft = Canvas.GetLeft(sman) + 25;
             double t = jTop - smTop;
             double l = jLeft - smLeft;
-            double smx = Math.Sqrt(t * t + l * l);
+            double catchDist = Math.Sqrt(t * t + l * l);
 
-            if (smx <= 112.5)
+            if (catchDist <= 112.5)
             {
                 StopSecs();
                 BUSTED = true;
