@@ -175,11 +175,11 @@ namespace JewelThief
         {
             double jTop = Canvas.GetTop(this.thief) + 12.5;
             double jLeft = Canvas.GetLeft(this.thief) + 12.5;
-            // The exit is the lower-right gap: centre below 419 and past x 640, reachable because
-            // left is clamped at 640, giving a centre of 652.
+            // The exit is the lower-right gap: centre below 419 and past World.RIGHT, reachable
+            // because left is clamped at World.RIGHT, 12.5 short of the centre.
             if (jTop > 419)
             {
-                if (jLeft > 640)
+                if (jLeft > World.RIGHT)
                 {
                     if (ROB && !BUSTED)
                     {

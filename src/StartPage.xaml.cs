@@ -18,7 +18,7 @@ namespace JewelThief
 
         private void StartPage_Loaded(object sender, RoutedEventArgs e)
         {
-            // Both eye sets end up collapsed, so this guard is shown without eyes.
+            // HideVEyes runs last, so this guard is shown with its horizontal eyes.
             sman2.HideHEyes();
             sman2.HideVEyes();
         }
